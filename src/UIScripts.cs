@@ -205,6 +205,14 @@ void Start()
     }
 
     /// <summary>
+    /// Steps through the loaded facts by the given amount, wrapping at either end.
+    /// </summary>
+    public void changeFactIndex(int step)
+    {
+        factIndex = (factIndex + step + trivaiFunFacts.triviaIndex) % trivaiFunFacts.triviaIndex;
+    }
+
+    /// <summary>
     /// Shows obj when condition is true and hides it otherwise, and returns condition so callers
     /// can act on the same test.
     /// </summary>
@@ -552,6 +560,7 @@ void Start()
             writeText("Fun Facts");
             // factIndex counts from zero, so it is shown plus one.
             writeText("Number: " + (factIndex+1).ToString());
+            shellTrivia.text = trivaiFunFacts.triviaFacts[factIndex].fact;
         }
 
         shellmanacText.text = tempText;

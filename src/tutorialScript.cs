@@ -39,6 +39,7 @@ public class tutorialScript : MonoBehaviour
 
     public void SkipTutorial()
     {
+        changeeTutorialPage(tutorialImages.Length - tutorialPage);
     }
 
     public void ResetValues()

@@ -1,0 +1,73 @@
+// What a player does, one command a line: ticks of the engine loop, input actions, UI clicks and
+// a look at the screen.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityStub;
+
+public static class Commands
+{
+    public const string Help = "commands: tick [N] | press ACTION | hold ACTION X [Y] | click OBJECT METHOD [ARG] | show";
+
+    public static void Run(string line, TextWriter output)
+    {
+        string[] words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "tick":
+                int steps = words.Length > 1 ? int.Parse(words[1]) : 1;
+                for (int i = 0; i < steps; i++) Engine.Step();
+                break;
+            case "press":
+                InputSystem.actions.FindAction(words[1]).Perform();
+                break;
+            case "hold":
+                InputSystem.actions.FindAction(words[1]).SetValue(new Vector2(Number(words[2]), words.Length > 3 ? Number(words[3]) : 0));
+                break;
+            case "click":
+                output.WriteLine(Click(words[1], words[2], words.Length > 3 ? words[3] : null));
+                break;
+            case "show":
+                Show(output);
+                break;
+            default:
+                output.WriteLine(Help);
+                break;
+        }
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    /// <summary>What a UI button does: calls the method on the named active object's component that has it.</summary>
+    static string Click(string objectName, string method, string arg)
+    {
+        GameObject target = Engine.Active().FirstOrDefault(g => g.name == objectName);
+        if (target == null) return "no active object " + objectName;
+        foreach (Component c in target.GetComponents<Component>())
+        {
+            MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1))
+                ?? c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1 && x.GetParameters()[0].IsOptional);
+            if (m == null) continue;
+            object[] args = m.GetParameters().Select(p => arg == null ? p.DefaultValue : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            m.Invoke(c, args);
+            return "clicked " + objectName + " " + method;
+        }
+        return objectName + " has no " + method;
+    }
+
+    static void Show(TextWriter output)
+    {
+        gameVALUES game = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
+        output.WriteLine($"mode: {game.mode} | state: {game.state} | area: {game.area} | level {game.level} - {game.stage}" +
+            (game.paused ? " | paused" : ""));
+        foreach (GameObject g in Engine.Active())
+            foreach (TextMeshProUGUI text in g.GetComponents<TextMeshProUGUI>().Where(t => t.text != ""))
+                output.WriteLine($"  {g.name}: {text.text.Replace("\n", " / ")}");
+    }
+}

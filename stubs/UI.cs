@@ -1,0 +1,73 @@
+// Stand-in for Unity's UI, TextMeshPro and the Input System: they keep the values that the
+// scripts and the start set, and draw nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.UI
+{
+    public class Image : MonoBehaviour
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+        public Material material { get; set; }
+        public virtual Material materialForRendering => material;
+    }
+
+    public class Scrollbar : MonoBehaviour { public float value; }
+    public class Toggle : MonoBehaviour { public bool isOn; }
+}
+
+namespace UnityEngine
+{
+    public class RectTransform : Component
+    {
+        public enum Axis { Horizontal, Vertical }
+        public Vector2 sizeDelta, anchoredPosition;
+        public Vector3 position => transform.position;
+        public void SetSizeWithCurrentAnchors(Axis axis, float size)
+        {
+            if (axis == Axis.Horizontal) sizeDelta.x = size;
+            else sizeDelta.y = size;
+        }
+    }
+}
+
+namespace TMPro
+{
+    public enum TextAlignmentOptions { TopLeft, Top, Center, Bottom }
+
+    public class TextMeshProUGUI : UnityEngine.MonoBehaviour
+    {
+        public string text = "";
+        public UnityEngine.Color color = UnityEngine.Color.white;
+        public TextAlignmentOptions alignment;
+    }
+}
+
+namespace UnityEngine.InputSystem
+{
+    public static class InputSystem
+    {
+        public static InputActionAsset actions = new InputActionAsset();
+    }
+
+    public class InputActionAsset
+    {
+        readonly Dictionary<string, InputAction> actions = new Dictionary<string, InputAction>();
+        public InputAction FindAction(string name) =>
+            actions.TryGetValue(name, out InputAction a) ? a : actions[name] = new InputAction();
+    }
+
+    /// <summary>The start performs an action once, or sets its value until set again.</summary>
+    public class InputAction
+    {
+        public struct CallbackContext { }
+        public event Action<CallbackContext> performed;
+        Vector2 value;
+
+        public void Perform() => performed?.Invoke(new CallbackContext());
+        public void SetValue(Vector2 v) => value = v;
+
+        public T ReadValue<T>() => typeof(T) == typeof(float) ? (T)(object)value.x : (T)(object)value;
+    }
+}
