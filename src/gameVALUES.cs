@@ -256,6 +256,7 @@ public class gameVALUES : MonoBehaviour
         quota = maxQuota;
         quotaPercent = 0;
         currentStateOfPlay = "normal";
+        newUnlock = "x";
         totaltime = minuteTime = score = 0;
         troopCD = new float[troopCD.Length];
         itemCD = new float[itemCD.Length];

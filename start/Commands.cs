@@ -47,7 +47,7 @@ public static class Commands
     /// <summary>What a UI button does: calls the method on the named active object's component that has it.</summary>
     static string Click(string objectName, string method, string arg)
     {
-        GameObject target = Engine.Active().FirstOrDefault(g => g.name == objectName);
+        GameObject target = Engine.Live().FirstOrDefault(g => g.name == objectName && g.activeInHierarchy);
         if (target == null) return "no active object " + objectName;
         foreach (Component c in target.GetComponents<Component>())
         {
@@ -66,7 +66,7 @@ public static class Commands
         gameVALUES game = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
         output.WriteLine($"mode: {game.mode} | state: {game.state} | area: {game.area} | level {game.level} - {game.stage}" +
             (game.paused ? " | paused" : ""));
-        foreach (GameObject g in Engine.Active())
+        foreach (GameObject g in Engine.Live().Where(g => g.activeInHierarchy))
             foreach (TextMeshProUGUI text in g.GetComponents<TextMeshProUGUI>().Where(t => t.text != ""))
                 output.WriteLine($"  {g.name}: {text.text.Replace("\n", " / ")}");
     }

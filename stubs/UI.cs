@@ -13,8 +13,17 @@ namespace UnityEngine.UI
         public virtual Material materialForRendering => material;
     }
 
-    public class Scrollbar : MonoBehaviour { public float value; }
-    public class Toggle : MonoBehaviour { public bool isOn; }
+    public class Scrollbar : MonoBehaviour
+    {
+        public float value;
+        public void SetValueWithoutNotify(float input) => value = input;
+    }
+
+    public class Toggle : MonoBehaviour
+    {
+        public bool isOn;
+        public void SetIsOnWithoutNotify(bool value) => isOn = value;
+    }
 }
 
 namespace UnityEngine

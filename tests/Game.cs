@@ -1,0 +1,62 @@
+// Drives the game's own scene through the start's commands, as a player at the console would.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityStub;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Game
+{
+    public readonly gameVALUES values;
+
+    public Game(string saves = null)
+    {
+        Application.persistentDataPath = saves ?? Path.Combine(Path.GetTempPath(), "fowl-tests", Guid.NewGuid().ToString());
+        UnityEngine.Random.InitState(7);
+        GameScene.Load();
+        values = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
+    }
+
+    /// <summary>Runs commands, one a line, and returns what they printed.</summary>
+    public string Run(params string[] lines)
+    {
+        var output = new StringWriter();
+        foreach (string line in lines) Commands.Run(line, output);
+        return output.ToString();
+    }
+
+    public string Screen() => Run("show");
+
+    public static GameObject Find(string name) => Engine.Live().First(g => g.name == name);
+
+    public string Text(string name) => Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+    public bool Shown(string name) => Find(name).activeInHierarchy;
+
+    /// <summary>Walks whole tiles: Move (1,0) heads +z, (-1,0) -z, (0,1) -x and (0,-1) +x.</summary>
+    public void Walk(string move, int tiles) => Run("hold Move " + move, "tick " + 10 * tiles, "hold Move 0 0", "tick");
+
+    /// <summary>From the title into slot 1, on to its stage's dialogue.</summary>
+    public void LoadSlot() => Run("tick", "click mainCenter ChangeMenu slotSelect", "tick", "click 1 LoadSave", "tick");
+
+    /// <summary>Through the first stage's dialogue, tutorial and selection into play with the rooster.</summary>
+    public void PlayFirstStage()
+    {
+        LoadSlot();
+        Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2",
+            "click tutorialMenu SkipTutorial", "tick 2", "click selectionSlot1 SlotPressed", "click mainCenter setState game", "tick");
+    }
+
+    public void Console(string command) => Run("click UI triggerCommand " + command, "tick");
+
+    public void OpenConsole()
+    {
+        foreach (int slot in new[] { 1, 5, 1, 5, 3 }) Run("click toolSlot" + slot + " SlotPressed");
+        Run("tick");
+    }
+
+    public GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+}

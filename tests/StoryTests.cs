@@ -1,0 +1,178 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoryTests
+{
+    [Fact]
+    public void DialogueTypesOutAndAttackCompletesThenAdvances()
+    {
+        var game = new Game();
+        game.LoadSlot();
+        game.Run("click mainCenter playMainGame normal", "tick 6");
+        Assert.Equal("dialogue", game.values.state);
+        Assert.True(game.Shown("dialogueSkipButton"));
+        // The intro's first line is a cutscene; a letter comes every other step.
+        Assert.Equal("Shel", game.Text("dialogueText"));
+        Assert.True(game.Shown("cutScene"));
+
+        game.Run("press Attack");
+        Assert.Equal("Sheldon yawns and stretches his arms.", game.Text("dialogueText"));
+        game.Run("press Attack");
+        Assert.Equal("<b>SHELDON</b>\nW", game.Text("dialogueText"));
+        Assert.True(game.Shown("portrait"));
+
+        // Skipping ends the dialogue; the first stage goes on to its tutorial.
+        game.Run("click Dialogue SkipDialogue", "tick 2");
+        Assert.Equal("tutorial", game.values.state);
+        Assert.False(game.Shown("dialogueMenu"));
+        Assert.Equal("1/5", game.Text("tutorialPage"));
+    }
+
+    [Fact]
+    public void TutorialPagesLeadToSelection()
+    {
+        var game = new Game();
+        game.LoadSlot();
+        game.Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2");
+        Assert.False(game.values.checkTutorialMechanic("movement"));
+        game.Run("click tutorialMenu changeeTutorialPage -1", "click tutorialMenu changeeTutorialPage 1", "tick");
+        Assert.Equal("2/5", game.Text("tutorialPage"));
+        game.Run("click tutorialMenu changeeTutorialPage 3", "tick");
+        Assert.Equal("tutorial", game.values.state);
+        Assert.Equal("5/5", game.Text("tutorialPage"));
+        game.Run("click tutorialMenu changeeTutorialPage 1", "tick");
+        Assert.Equal("selection", game.values.state);
+        Assert.True(game.values.checkTutorialMechanic("movement"));
+    }
+
+    [Fact]
+    public void SkipTutorialGoesToSelection()
+    {
+        var game = new Game();
+        game.LoadSlot();
+        game.Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2",
+            "click tutorialMenu changeeTutorialPage 2", "click tutorialMenu SkipTutorial", "tick");
+        Assert.Equal("selection", game.values.state);
+        Assert.Equal(0, Game.Find("tutorialMenu").GetComponent<tutorialScript>().tutorialPage);
+    }
+
+    [Fact]
+    public void SelectionAddsAndRemovesWithinTheSlots()
+    {
+        var game = new Game();
+        game.LoadSlot();
+        game.Run("click mainCenter playMainGame endless", "tick");
+        Assert.Equal("selection", game.values.state);
+        Assert.Equal("4", game.Text("selectionSlot1Label"));
+
+        // A locked troop can't be added, nor one already in the lineup.
+        game.Run("click selectionSlot2 SlotPressed", "click selectionSlot1 SlotPressed", "click selectionSlot1 SlotPressed", "tick");
+        Assert.Equal(new[] { "rooster", null, null }, game.values.selection.Take(3));
+        Assert.Equal("4", game.Text("troopSlot1Label"));
+        // A troop in the lineup leaves the selection's own slot empty.
+        Assert.Equal("", game.Text("selectionSlot1Label"));
+
+        game.values.unlockedTroops = game.values.troopList;
+        game.Run("tick");
+        foreach (int slot in new[] { 2, 3, 4, 5 }) game.Run("click selectionSlot" + slot + " SlotPressed");
+        Assert.Equal(new[] { "rooster", "hen", "chick", null }, game.values.selection.Take(4));
+
+        game.Run("tick", "click troopSlot2 SlotPressed", "tick");
+        Assert.Equal(new[] { "rooster", null, "chick" }, game.values.selection.Take(3));
+        Assert.Equal("3", game.Text("troopSlot3Label"));
+        Assert.Equal("", game.Text("troopSlot2Label"));
+    }
+
+    [Fact]
+    public void WinAtTheExitOnceTheQuotaIsMet()
+    {
+        var game = new Game();
+        game.PlayFirstStage();
+        game.Walk("0 -1", 6);
+        game.Run("press Interact", "tick");
+        Assert.Equal("game", game.values.state);
+
+        game.values.eggs = 40;
+        game.Walk("0 1", 2);
+        game.Run("press Interact", "tick");
+        Assert.Equal(0, game.values.quota);
+        Assert.Equal(40, game.values.chickoins);
+        Assert.Equal("greed", game.values.currentStateOfPlay);
+        Assert.Equal("15 / 15", game.Text("quota"));
+
+        game.Walk("0 -1", 2);
+        game.Run("press Interact", "tick 2");
+        Assert.Equal("end", game.values.state);
+        Assert.Equal("win", game.values.endType);
+        Assert.True(game.Shown("endScreen"));
+        Assert.StartsWith("<b>Did you know?</b>\n", game.Text("trivia"));
+        Assert.Equal(2, SAVING.loadData('1').stage);
+
+        // The end screen plays on with the next stage, which has no dialogue of its own.
+        game.Run("click UI endButton", "tick");
+        Assert.Equal("selection", game.values.state);
+        Assert.Equal(2, game.values.stage);
+        Assert.Equal(20, game.values.quota);
+    }
+
+    [Fact]
+    public void ALevelsLastStageUnlocksTheNextTroop()
+    {
+        var game = new Game();
+        game.PlayFirstStage();
+        for (int stage = 1; stage <= 3; stage++)
+        {
+            game.values.quota = 0;
+            game.values.Win();
+            Assert.Equal("win", game.values.endType);
+            game.Run("tick", "click UI endButton", "tick", "click mainCenter setState game", "tick");
+        }
+        Assert.Equal(2, game.values.level);
+        Assert.Equal(new[] { "rooster", "hen" }, game.values.unlockedTroops);
+        Assert.Equal(2, SAVING.loadData('1').level);
+
+        game.values.quota = 0;
+        game.values.Win();
+        game.Run("tick");
+        Assert.Equal("x", game.values.newUnlock);
+    }
+
+    [Fact]
+    public void UnlockShowsOnTheEndScreen()
+    {
+        var game = new Game();
+        game.PlayFirstStage();
+        game.values.stage = 3;
+        game.values.quota = 0;
+        game.values.Win();
+        game.Run("tick 2");
+        Assert.True(game.Shown("unlockMenu"));
+        Assert.Equal("Hen !", game.Text("unlockTitle"));
+        Assert.Equal("2", game.Text("unlockSlotLabel"));
+        game.Run("click UI endButton", "tick");
+        Assert.False(game.Shown("unlockMenu"));
+    }
+
+    [Fact]
+    public void AnEnemyThroughTheGridLosesAndTheStagePlaysAgain()
+    {
+        var game = new Game();
+        game.PlayFirstStage();
+        game.OpenConsole();
+        game.Console("spawn superTest");
+        game.Run("tick 300");
+        Assert.Equal("end", game.values.state);
+        Assert.Equal("lose", game.values.endType);
+        Assert.True(game.Shown("endScreen"));
+        Assert.False(game.Shown("triviaMenu"));
+        Assert.Equal("lose", game.values.cameraLightsScript.actingCamera);
+        game.Run("tick 100");
+        Assert.Equal("none", game.values.cameraLightsScript.actingCamera);
+
+        game.Run("click UI endButton", "tick 2");
+        Assert.Equal(1, game.values.stage);
+        Assert.Equal("dialogue", game.values.state);
+        Assert.Empty(game.Tagged("enemy"));
+    }
+}
