@@ -39,6 +39,23 @@ public class Game
     /// <summary>Walks whole tiles: Move (1,0) heads +z, (-1,0) -z, (0,1) -x and (0,-1) +x.</summary>
     public void Walk(string move, int tiles) => Run("hold Move " + move, "tick " + 10 * tiles, "hold Move 0 0", "tick");
 
+    /// <summary>From the spawn through the entrance north of it to the field's arrival point.</summary>
+    public void ToField()
+    {
+        Walk("1 0", 1);
+        Run("press Interact", "tick");
+    }
+
+    /// <summary>From the field's arrival point to face a grid tile: rows lie along x, columns along z.</summary>
+    public void WalkToTile(int gridID)
+    {
+        int row = gridID / 10, column = gridID % 10;
+        if (row != 2) Walk(row > 2 ? "0 -1" : "0 1", Math.Abs(row - 2));
+        Walk("1 0", column + 1);
+    }
+
+    public gridScript Tile(int gridID) => Tagged("grid").Select(t => t.GetComponent<gridScript>()).First(t => t != null && t.gridID == gridID);
+
     /// <summary>From the title into slot 1, on to its stage's dialogue.</summary>
     public void LoadSlot() => Run("tick", "click mainCenter ChangeMenu slotSelect", "tick", "click 1 LoadSave", "tick");
 
@@ -55,7 +72,8 @@ public class Game
     public void OpenConsole()
     {
         foreach (int slot in new[] { 1, 5, 1, 5, 3 }) Run("click toolSlot" + slot + " SlotPressed");
-        Run("tick");
+        // The broom's sweep holds the player still for a quarter second.
+        Run("tick 15");
     }
 
     public GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
