@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -44,7 +45,7 @@ public class gameVALUES : MonoBehaviour
         "A rooster the storm cannot fry: electrified tiles leave it standing." };
     private int[] troopCosts = { 4, 2, 3, 6, 6 };
     private float[] troopCooldowns = { 5f, 8f, 15f, 25f, 10f };
-    private const int stagesPerLevel = 3, startingEggs = 10, devSequenceLength = 5;
+    private const int stagesPerLevel = 3, startingEggs = 10;
     private const float eggRate = 0.5f, hungerTime = 1.5f, thirstTime = 1f, poopTime = 20f, hazardTime = 10f;
     private int[] devSequence = { 0, 4, 0, 4, 2 };
 
@@ -489,7 +490,7 @@ public class gameVALUES : MonoBehaviour
         hazardCtr += Time.fixedDeltaTime;
         if (hazardCtr < hazardTime) return;
         hazardCtr = 0f;
-        System.Collections.Generic.List<gridScript> tiles = new System.Collections.Generic.List<gridScript>();
+        List<gridScript> tiles = new List<gridScript>();
         foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid"))
         {
             gridScript grid = tile.GetComponent<gridScript>();
@@ -522,7 +523,7 @@ public class gameVALUES : MonoBehaviour
     {
         // Slots pressed in the set order open the console; a wrong press starts the count over.
         devCount = slotID == devSequence[devCount] ? devCount + 1 : (slotID == devSequence[0] ? 1 : 0);
-        if (devCount < devSequenceLength) return;
+        if (devCount < devSequence.Length) return;
         devCount = 0;
         devMode = true;
     }

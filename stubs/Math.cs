@@ -94,7 +94,6 @@ namespace UnityEngine
         public static float Max(float a, float b) => MathF.Max(a, b);
         public static int Min(int a, int b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
-        public static float Clamp(float v, float min, float max) => MathF.Min(MathF.Max(v, min), max);
     }
 
     public static class Random
@@ -111,7 +110,6 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
         // The loop runs one Update per fixed step, so a frame lasts one fixed step.
         public static float deltaTime => fixedDeltaTime;
-        public static float time { get; internal set; }
     }
 
     public static class Debug

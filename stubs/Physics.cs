@@ -32,12 +32,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 linearVelocity, angularVelocity;
-        public bool isKinematic, useGravity = true;
-        public float mass = 1;
+        public bool isKinematic;
 
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            Vector3 impulse = transform.rotation * force / mass;
+            Vector3 impulse = transform.rotation * force;
             linearVelocity += mode == ForceMode.Impulse ? impulse : impulse * Time.fixedDeltaTime;
         }
     }
@@ -97,7 +96,7 @@ namespace UnityEngine
                 foreach (Rigidbody rb in g.components.OfType<Rigidbody>())
                 {
                     if (rb.isKinematic) continue;
-                    if (rb.useGravity) rb.linearVelocity += gravity * Time.fixedDeltaTime;
+                    rb.linearVelocity += gravity * Time.fixedDeltaTime;
                     rb.transform.position += rb.linearVelocity * Time.fixedDeltaTime;
                 }
             Collider[] colliders = Colliders();

@@ -43,7 +43,7 @@ namespace UnityEngine
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft, Top, Center, Bottom }
+    public enum TextAlignmentOptions { TopLeft, Bottom }
 
     public class TextMeshProUGUI : UnityEngine.MonoBehaviour
     {
