@@ -45,8 +45,9 @@ public class gameVALUES : MonoBehaviour
         "A rooster the storm cannot fry: electrified tiles leave it standing." };
     private int[] troopCosts = { 4, 2, 3, 6, 6 };
     private float[] troopCooldowns = { 5f, 8f, 15f, 25f, 10f };
-    private const int stagesPerLevel = 3, startingEggs = 10;
-    private const float eggRate = 0.5f, hungerTime = 1.5f, thirstTime = 1f, poopTime = 20f, hazardTime = 10f;
+    private const int stagesPerLevel = 3, startingEggs = 10, quotaBase = 15, quotaStep = 5, upgradeCost = 25;
+    private const float eggRate = 0.5f, hungerTime = 1.5f, thirstTime = 1f, poopTime = 20f, poopPenalty = 0.15f,
+        hazardTime = 10f, dressingUpgrade = 3f;
     private int[] devSequence = { 0, 4, 0, 4, 2 };
 
     public string[] unlockedTroops;
@@ -144,7 +145,6 @@ public class gameVALUES : MonoBehaviour
         state = newState;
         paused = newState != "game";
         pauseType = paused ? newState : "none";
-        if (newState == "game") area = "shellter";
         setArea();
         if (newState != "end") return;
 
@@ -166,9 +166,11 @@ public class gameVALUES : MonoBehaviour
 
     public void togglePause()
     {
-        if (state != "game") return;
-        paused = !paused;
-        pauseType = paused ? "gamePaused" : "none";
+        // Any part of a stage can be paused; resuming goes back to the pause its state keeps.
+        if (mode == "menu" || state == "end") return;
+        bool resume = pauseType == "gamePaused";
+        paused = !resume || state != "game";
+        pauseType = !resume ? "gamePaused" : paused ? state : "none";
     }
 
     public void setDialogue(bool on)
@@ -253,7 +255,7 @@ public class gameVALUES : MonoBehaviour
         coopThirst = 100;
         shellterLight = true;
         layCtr = hungerCtr = thirstCtr = poopCtr = hazardCtr = 0f;
-        maxQuota = 15 + 5 * (level + stage - 2);
+        maxQuota = quotaBase + quotaStep * (level + stage - 2);
         quota = maxQuota;
         quotaPercent = 0;
         currentStateOfPlay = "normal";
@@ -371,13 +373,13 @@ public class gameVALUES : MonoBehaviour
     public string returnTroopName(string name) => troopNames[indexOfTroop(name)];
     public string returnDescription(string name) => troopDescriptions[indexOfTroop(name)];
     public int returnTroopUpgrade(string name) => troopUpgrade[indexOfTroop(name)];
-    public int CalculateUpgradeCost(int upgradeLevel) => 25 * (upgradeLevel + 1);
+    public int CalculateUpgradeCost(int upgradeLevel) => upgradeCost * (upgradeLevel + 1);
 
     public float returnTroopCD(string name)
     {
         // A dressing's upgrade shortens its cooldown instead of making it stronger.
         float cd = troopCooldowns[indexOfTroop(name)];
-        if (troopType(name) == "dressing") cd = Mathf.Max(cd - 3f * returnTroopUpgrade(name), 5f);
+        if (troopType(name) == "dressing") cd = Mathf.Max(cd - dressingUpgrade * returnTroopUpgrade(name), 5f);
         return cd;
     }
 
@@ -471,7 +473,7 @@ public class gameVALUES : MonoBehaviour
         if (thirstCtr >= thirstTime) { thirstCtr = 0f; coopThirst = Mathf.Max(coopThirst - 1, 0); }
 
         int poops = GameObject.FindGameObjectsWithTag("poop").Length;
-        eggPS = eggRate * coopHunger / 100f * coopThirst / 100f * (shellterLight ? 1f : 0.5f) * Mathf.Max(1f - 0.15f * poops, 0.25f);
+        eggPS = eggRate * coopHunger / 100f * coopThirst / 100f * (shellterLight ? 1f : 0.5f) * Mathf.Max(1f - poopPenalty * poops, 0.25f);
         layCtr += eggPS * Time.fixedDeltaTime;
         if (layCtr >= 1f) { layCtr -= 1f; eggReserve++; }
 

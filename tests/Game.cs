@@ -25,6 +25,8 @@ public class Game
     {
         var output = new StringWriter();
         foreach (string line in lines) Commands.Run(line, output);
+        // Unity would log a script's exception and go on; here it fails the test.
+        Assert.Empty(Engine.Errors);
         return output.ToString();
     }
 

@@ -16,6 +16,13 @@ public class StoryTests
         Assert.Equal("Shel", game.Text("dialogueText"));
         Assert.True(game.Shown("cutScene"));
 
+        // Paused, the line stops typing and Attack does nothing.
+        game.Run("press Pause", "tick 10", "press Attack");
+        Assert.Equal("Shel", game.Text("dialogueText"));
+        Assert.True(game.Shown("pauseMenu"));
+        game.Run("press Pause", "tick 2");
+        Assert.Equal("Sheld", game.Text("dialogueText"));
+
         game.Run("press Attack");
         Assert.Equal("Sheldon yawns and stretches his arms.", game.Text("dialogueText"));
         game.Run("press Attack");
