@@ -18,6 +18,15 @@ public static class Commands
     {
         string[] words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
+        try { Run(words, output); }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException)
+        {
+            output.WriteLine(Help);
+        }
+    }
+
+    static void Run(string[] words, TextWriter output)
+    {
         switch (words[0])
         {
             case "tick":
@@ -55,7 +64,13 @@ public static class Commands
                 ?? c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1 && x.GetParameters()[0].IsOptional);
             if (m == null) continue;
             object[] args = m.GetParameters().Select(p => arg == null ? p.DefaultValue : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-            m.Invoke(c, args);
+            try { m.Invoke(c, args); }
+            catch (TargetInvocationException e)
+            {
+                // As a button's listener in Unity: the exception is logged and the game goes on.
+                Engine.Errors.Add(e.InnerException);
+                Debug.LogError(e.InnerException);
+            }
             return "clicked " + objectName + " " + method;
         }
         return objectName + " has no " + method;

@@ -19,12 +19,8 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object other ? this == other : o is null && destroyed;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            GameObject copy = Engine.Clone(source, position, rotation);
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Engine.Clone(original as GameObject, position, rotation) as T;
 
         public static void Destroy(Object obj, float t = 0) => Engine.Destroy(obj, t);
 
@@ -64,7 +60,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>() =>
