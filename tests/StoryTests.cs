@@ -132,33 +132,20 @@ public class StoryTests
         {
             game.values.quota = 0;
             game.values.Win();
+            game.Run("tick 2");
             Assert.Equal("win", game.values.endType);
-            game.Run("tick", "click UI endButton", "tick", "click mainCenter setState game", "tick");
+            Assert.Equal(stage == 3, game.Shown("unlockMenu"));
+            if (stage < 3) game.Run("click UI endButton", "tick", "click mainCenter setState game", "tick");
         }
-        Assert.Equal(2, game.values.level);
-        Assert.Equal(new[] { "rooster", "hen" }, game.values.unlockedTroops);
-        Assert.Equal(2, SAVING.loadData('1').level);
-
-        game.values.quota = 0;
-        game.values.Win();
-        game.Run("tick");
-        Assert.Equal("x", game.values.newUnlock);
-    }
-
-    [Fact]
-    public void UnlockShowsOnTheEndScreen()
-    {
-        var game = new Game();
-        game.PlayFirstStage();
-        game.values.stage = 3;
-        game.values.quota = 0;
-        game.values.Win();
-        game.Run("tick 2");
-        Assert.True(game.Shown("unlockMenu"));
         Assert.Equal("Hen !", game.Text("unlockTitle"));
         Assert.Equal("2", game.Text("unlockSlotLabel"));
+        Assert.Equal((2, 1), (game.values.level, game.values.stage));
+        Assert.Equal(new[] { "rooster", "hen" }, game.values.unlockedTroops);
+        Assert.Equal(new[] { "rooster", "hen" }, SAVING.loadData('1').unlockedTroops);
+
         game.Run("click UI endButton", "tick");
         Assert.False(game.Shown("unlockMenu"));
+        Assert.Equal("dialogue", game.values.state);
     }
 
     [Fact]
