@@ -19,7 +19,8 @@ public class enemyScript : MonoBehaviour
     private float biteCtr, laneCtr;
     private bool dead;
 
-    void Start()
+    // Awake, not Start: a troop can hurt an enemy in the step it spawns.
+    void Awake()
     {
         gameValues = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
         gridSpawn = GameObject.FindGameObjectWithTag("gridSpawn").GetComponent<gridSpawn>();

@@ -45,7 +45,7 @@ public class gameVALUES : MonoBehaviour
         "A rooster the storm cannot fry: electrified tiles leave it standing." };
     private int[] troopCosts = { 4, 2, 3, 6, 6 };
     private float[] troopCooldowns = { 5f, 8f, 15f, 25f, 10f };
-    private const int stagesPerLevel = 3, startingEggs = 10, quotaBase = 15, quotaStep = 5, upgradeCost = 25;
+    private const int stagesPerLevel = 3, lastLevel = 5, startingEggs = 10, quotaBase = 15, quotaStep = 5, upgradeCost = 25;
     private const float eggRate = 0.5f, hungerTime = 1.5f, thirstTime = 1f, poopTime = 20f, poopPenalty = 0.15f,
         hazardTime = 10f, dressingUpgrade = 3f;
     private int[] devSequence = { 0, 4, 0, 4, 2 };
@@ -132,6 +132,7 @@ public class gameVALUES : MonoBehaviour
         paused = false;
         pauseType = "none";
         newUnlock = "x";
+        currentStateOfPlay = "normal";
         setArea();
     }
 
@@ -210,6 +211,7 @@ public class gameVALUES : MonoBehaviour
         mode = name;
         endType = "none";
         resetValues();
+        area = "none";
         playerMovement.teleportTo(miniGameSpot.position);
         setState("game");
     }
@@ -230,6 +232,8 @@ public class gameVALUES : MonoBehaviour
         {
             stage = 1;
             level++;
+            // Past the last level the outro is due, however often it was seen before.
+            if (level > lastLevel) cutsceneValue = Mathf.Min(cutsceneValue, 1);
             if (unlockIndex < troopList.Length)
             {
                 newUnlock = troopList[unlockIndex];
@@ -263,14 +267,12 @@ public class gameVALUES : MonoBehaviour
         totaltime = minuteTime = score = 0;
         troopCD = new float[troopCD.Length];
         itemCD = new float[itemCD.Length];
-        foreach (string tag in new[] { "enemy", "poop", "egg" })
+        foreach (string tag in new[] { "enemy", "poop", "egg", "troop" })
             foreach (GameObject obj in GameObject.FindGameObjectsWithTag(tag)) Destroy(obj);
         foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid"))
         {
             gridScript grid = tile.GetComponent<gridScript>();
-            if (grid == null) continue;
-            if (grid.troopHold != null) Destroy(grid.troopHold);
-            grid.resetGrid();
+            if (grid != null) grid.resetGrid();
         }
         enemySpawner.ResetValues();
         eggSpawner.ResetValues();
@@ -287,7 +289,11 @@ public class gameVALUES : MonoBehaviour
 
     public void LoadData(char slot)
     {
+        // The lineup is not saved: every slot starts with an empty one.
         currentSaveSlot = slot;
+        selection = new string[selection.Length];
+        troopIndex = 0;
+        selectedTroop = troopList[0];
         SAVEDATA data = SAVING.loadData(slot);
         if (data == null)
         {
@@ -322,7 +328,6 @@ public class gameVALUES : MonoBehaviour
         catchOrCrackHighscore = highestTime = 0;
         unlockedTroops = new[] { troopList[0] };
         troopUpgrade = new int[troopList.Length];
-        selection = new string[selection.Length];
     }
     #endregion
 

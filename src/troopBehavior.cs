@@ -21,7 +21,8 @@ public class troopBehavior : MonoBehaviour
     private float actionCtr;
     private bool dead;
 
-    void Start()
+    // Awake, not Start: gridScript names the troop right after Instantiate.
+    void Awake()
     {
         gameValues = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
         playerMovement = FindAnyObjectByType<playerMovement>();
@@ -73,10 +74,6 @@ public class troopBehavior : MonoBehaviour
 
     public void setName(string name) //Sets the troop variant and its starting health
     {
-        // Called right after Instantiate, before Start has run.
-        if (gameValues == null) {
-            gameValues = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
-        }
         troopName = name;
         type = gameValues.troopType(name);
         upgrade = gameValues.returnTroopUpgrade(name);

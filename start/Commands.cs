@@ -19,7 +19,7 @@ public static class Commands
         string[] words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return;
         try { Run(words, output); }
-        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException)
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidCastException || e is OverflowException)
         {
             output.WriteLine(Help);
         }
@@ -64,12 +64,15 @@ public static class Commands
                 ?? c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1 && x.GetParameters()[0].IsOptional);
             if (m == null) continue;
             object[] args = m.GetParameters().Select(p => arg == null ? p.DefaultValue : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            // What was just shown has started before a player can click it.
+            Engine.RunStarts();
             try { m.Invoke(c, args); }
             catch (TargetInvocationException e)
             {
                 // As a button's listener in Unity: the exception is logged and the game goes on.
                 Engine.Errors.Add(e.InnerException);
                 Debug.LogError(e.InnerException);
+                return objectName + " " + method + " failed: " + e.InnerException.Message;
             }
             return "clicked " + objectName + " " + method;
         }

@@ -74,7 +74,19 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> performed;
         Vector2 value;
 
-        public void Perform() => performed?.Invoke(new CallbackContext());
+        /// <summary>Calls each listener; as in Unity, one that throws is logged and the rest go on.</summary>
+        public void Perform()
+        {
+            foreach (Action<CallbackContext> listener in performed?.GetInvocationList() ?? new Delegate[0])
+            {
+                try { listener(new CallbackContext()); }
+                catch (Exception e)
+                {
+                    UnityStub.Engine.Errors.Add(e);
+                    Debug.LogError(e);
+                }
+            }
+        }
         public void SetValue(Vector2 v) => value = v;
 
         public T ReadValue<T>() => typeof(T) == typeof(float) ? (T)(object)value.x : (T)(object)value;

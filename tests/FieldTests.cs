@@ -54,6 +54,10 @@ public class FieldTests
         Assert.True(troop.activated);
         Assert.Equal(22, troop.troopID);
         Assert.Equal(game.Tile(22).troopPlacement, troop.transform.position);
+
+        // A troop still held when the stage ends does not come along into the next.
+        game.Run("press Interact", "tick", "click mainCenter ChangeMenu mainMenu", "click mainCenter playMainGame endless", "tick");
+        Assert.True(troop == null);
     }
 
     [Fact]

@@ -28,6 +28,11 @@ public class MenuTests
         Assert.Equal(2, next.values.stage);
         Assert.Equal(new[] { "rooster" }, next.values.unlockedTroops);
 
+        // The lineup is not saved: another slot starts with an empty one.
+        next.values.AddToSelection("rooster");
+        next.Run("click mainCenter ChangeMenu slotSelect", "tick", "click 2 LoadSave");
+        Assert.All(next.values.selection, Assert.Null);
+
         next.Run("click mainCenter ChangeMenu slotSelect", "tick", "click 1 DeleteSave");
         Assert.Equal("Empty", next.Text("saveSlotLevel1"));
         next.Run("click mainCenter ChangeMenu title", "tick", "click mainCenter ChangeMenu slotSelect", "tick");
@@ -83,8 +88,11 @@ public class MenuTests
     {
         var game = new Game();
         game.PlayFirstStage();
-        game.OpenConsole();
-        game.Console("level 6");
+        // The last level's last stage leads to the outro, even on a save that has seen it.
+        game.values.cutsceneValue = 2;
+        (game.values.level, game.values.stage, game.values.quota) = (5, 3, 0);
+        game.values.Win();
+        game.Run("tick", "click UI endButton");
         Assert.Equal("dialogue", game.values.state);
         game.Run("tick 20");
         Assert.StartsWith("As they", game.Text("dialogueText"));
