@@ -65,7 +65,7 @@ public class ConsoleTests
         game.PlayFirstStage();
         game.ToField();
         game.WalkToTile(20);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0");
+        game.PlaceFirstTroop();
         game.OpenConsole();
         game.Console("lose");
         Assert.True(game.Tile(20).troopHold == null);

@@ -12,7 +12,8 @@ public class FieldTests
         game.ToField();
         Assert.Equal("field", game.values.area);
         game.WalkToTile(20);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0", "tick");
+        game.PlaceFirstTroop();
+        game.Run("tick");
         Assert.True(game.Tile(20).troopHold != null);
         Assert.Equal("rooster", game.Tile(20).troopHold.GetComponent<troopBehavior>().troopName);
         Assert.Equal(6, game.values.eggs);
@@ -40,7 +41,8 @@ public class FieldTests
         game.PlayFirstStage();
         game.ToField();
         game.WalkToTile(20);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0", "tick");
+        game.PlaceFirstTroop();
+        game.Run("tick");
         troopBehavior troop = game.Tile(20).troopHold.GetComponent<troopBehavior>();
 
         game.Run("press Interact", "tick");
@@ -65,11 +67,11 @@ public class FieldTests
     {
         var game = new Game();
         game.PlayFirstStage();
-        game.values.unlockedTroops = game.values.troopList;
-        game.values.selection = new[] { "hen", null, null, null, null, null };
+        game.Lineup("hen");
         game.ToField();
         game.WalkToTile(20);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0", "tick 510");
+        game.PlaceFirstTroop();
+        game.Run("tick 510");
         Assert.Equal(10, game.values.eggs);
 
         // Energy runs out after 50 seconds, and the layer lays no more until it is fed.
@@ -92,7 +94,7 @@ public class FieldTests
         int row = game.Tagged("enemy")[0].GetComponent<enemyScript>().gridRow;
         game.ToField();
         game.WalkToTile(row * 10 + 1);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0");
+        game.PlaceFirstTroop();
         // Four pecks of 25, a second apart, crack a shellwalker of 100 far up the row.
         game.Run("tick 150");
         Assert.NotEmpty(game.Tagged("enemy"));
@@ -107,15 +109,14 @@ public class FieldTests
     {
         var game = new Game();
         game.PlayFirstStage();
-        game.values.unlockedTroops = game.values.troopList;
-        game.values.selection = new[] { "chick", null, null, null, null, null };
+        game.Lineup("chick");
         game.OpenConsole();
         game.Console("spawn basic");
         GameObject enemy = game.Tagged("enemy")[0];
         int row = enemy.GetComponent<enemyScript>().gridRow;
         game.ToField();
         game.WalkToTile(row * 10 + 9);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0");
+        game.PlaceFirstTroop();
         // The shellwalker stops at the chick and bites it for 15 seconds.
         game.Run("tick 500");
         float stoppedAt = enemy.transform.position.z;
@@ -131,8 +132,7 @@ public class FieldTests
     {
         var game = new Game();
         game.PlayFirstStage();
-        game.values.unlockedTroops = game.values.troopList;
-        game.values.selection = new[] { "roast", null, null, null, null, null };
+        game.Lineup("roast");
         game.OpenConsole();
         game.Console("spawn hardboiled");
         GameObject enemy = game.Tagged("enemy")[0];
@@ -141,7 +141,8 @@ public class FieldTests
         game.WalkToTile(row * 10 + 9);
         game.Run("tick 500");
         Assert.True(enemy.transform.position.z < 19);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0", "tick");
+        game.PlaceFirstTroop();
+        game.Run("tick");
         Assert.True(game.Tile(row * 10 + 9).troopHold == null);
         Assert.Empty(game.Tagged("enemy"));
     }
@@ -193,7 +194,8 @@ public class FieldTests
         // A troop on an infested tile loses 5 health a second: a rooster lasts 20 seconds.
         game.ToField();
         game.WalkToTile(infested.gridID);
-        game.Run("hold SlotChange 1", "tick", "hold SlotChange 0", "tick 950");
+        game.PlaceFirstTroop();
+        game.Run("tick 950");
         Assert.True(infested.troopHold != null);
         game.Run("tick 100");
         Assert.True(infested.troopHold == null);
@@ -218,9 +220,6 @@ public class FieldTests
         }
         Assert.NotNull(electrified);
 
-        game.values.eggs = 50;
-        game.values.unlockedTroops = game.values.troopList;
-        game.values.selection = new[] { "rooster", "shock", null, null, null, null };
         electrified.SpawnTroop("rooster");
         game.Run("tick 250");
         Assert.True(electrified.troopHold == null);

@@ -69,6 +69,17 @@ public class Game
             "click tutorialMenu SkipTutorial", "tick 2", "click selectionSlot1 SlotPressed", "click mainCenter setState game", "tick");
     }
 
+    /// <summary>Hotkey 1: places the first troop of the lineup on the tile ahead.</summary>
+    public void PlaceFirstTroop() => Run("hold SlotChange 1", "tick", "hold SlotChange 0");
+
+    /// <summary>Unlocks every troop and makes these the lineup.</summary>
+    public void Lineup(params string[] troops)
+    {
+        values.unlockedTroops = values.troopList;
+        values.selection = new string[values.selection.Length];
+        troops.CopyTo(values.selection, 0);
+    }
+
     public void Console(string command) => Run("click UI triggerCommand " + command, "tick");
 
     public void OpenConsole()
