@@ -88,7 +88,6 @@ public class enemyScript : MonoBehaviour
     {
         if (dead) return;
         health -= damage;
-        gameValues.soundManager.Play("shellWalkerHit");
         // The shell breaks at half health and the hardwalker speeds up for good.
         if (crackedSpeed > 0f && health <= maxHealth / 2f) {
             speed = crackedSpeed;
@@ -118,10 +117,8 @@ public class enemyScript : MonoBehaviour
     GameObject troopInFront() //Returns the troop on the tile under the enemy, or null
     {
         float half = gridSpawn.scale / 2f;
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid")) {
-            gridScript grid = tile.GetComponent<gridScript>();
-            if (grid == null) continue; //Special tiles hold no troops
-            Vector3 offset = tile.transform.position - transform.position;
+        foreach (gridScript grid in gameValues.fieldTiles()) {
+            Vector3 offset = grid.transform.position - transform.position;
             if (Mathf.Abs(offset.x) < half && Mathf.Abs(offset.z) < half && grid.troopHold != null) {
                 return grid.troopHold;
             }

@@ -33,7 +33,7 @@ public class gameVALUES : MonoBehaviour
     public char currentSaveSlot = '1';
     public string newUnlock = "x";
 
-    //Troops, in unlock order. Every number of the game is kept in this block.
+    //Troops, in unlock order
     public string[] troopList = { "rooster", "hen", "chick", "roast", "shock" };
     private string[] troopTypes = { "broiler", "layer", "grower", "dressing", "broiler" };
     private string[] troopNames = { "Rooster", "Hen", "Chick", "Roast", "Shock Rooster" };
@@ -45,10 +45,11 @@ public class gameVALUES : MonoBehaviour
         "A rooster the storm cannot fry: electrified tiles leave it standing." };
     private int[] troopCosts = { 4, 2, 3, 6, 6 };
     private float[] troopCooldowns = { 5f, 8f, 15f, 25f, 10f };
-    private const int stagesPerLevel = 3, lastLevel = 5, startingEggs = 10, quotaBase = 15, quotaStep = 5, upgradeCost = 25;
-    private const float eggRate = 0.5f, hungerTime = 1.5f, thirstTime = 1f, poopTime = 20f, poopPenalty = 0.15f,
+    private int stagesPerLevel = 3, lastLevel = 5, startingEggs = 10, quotaBase = 15, quotaStep = 5, upgradeCost = 25;
+    private float eggRate = 0.5f, hungerTime = 1.5f, thirstTime = 1f, poopTime = 20f, poopPenalty = 0.15f,
         hazardTime = 10f, dressingUpgrade = 3f;
     private int[] devSequence = { 0, 4, 0, 4, 2 };
+    private string[] stageObjects = { "enemy", "poop", "egg", "troop" };
 
     public string[] unlockedTroops;
     public int[] troopUpgrade;
@@ -145,7 +146,8 @@ public class gameVALUES : MonoBehaviour
         }
         state = newState;
         paused = newState != "game";
-        pauseType = paused ? newState : "none";
+        pauseType = "none";
+        if (paused) pauseType = newState;
         setArea();
         if (newState != "end") return;
 
@@ -169,9 +171,17 @@ public class gameVALUES : MonoBehaviour
     {
         // Any part of a stage can be paused; resuming goes back to the pause its state keeps.
         if (mode == "menu" || state == "end") return;
-        bool resume = pauseType == "gamePaused";
-        paused = !resume || state != "game";
-        pauseType = !resume ? "gamePaused" : paused ? state : "none";
+        if (pauseType != "gamePaused")
+        {
+            paused = true;
+            pauseType = "gamePaused";
+        }
+        else
+        {
+            paused = state != "game";
+            pauseType = "none";
+            if (paused) pauseType = state;
+        }
     }
 
     public void setDialogue(bool on)
@@ -267,17 +277,27 @@ public class gameVALUES : MonoBehaviour
         totaltime = minuteTime = score = 0;
         troopCD = new float[troopCD.Length];
         itemCD = new float[itemCD.Length];
-        foreach (string tag in new[] { "enemy", "poop", "egg", "troop" })
-            foreach (GameObject obj in GameObject.FindGameObjectsWithTag(tag)) Destroy(obj);
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid"))
+        foreach (string tag in stageObjects)
         {
-            gridScript grid = tile.GetComponent<gridScript>();
-            if (grid != null) grid.resetGrid();
+            foreach (GameObject obj in GameObject.FindGameObjectsWithTag(tag)) Destroy(obj);
         }
+        foreach (gridScript grid in fieldTiles()) grid.resetGrid();
         enemySpawner.ResetValues();
         eggSpawner.ResetValues();
         playerMovement.goToSpawn();
         area = "shellter";
+    }
+
+    /// <summary>The field's tiles: the Shellter's special tiles are tagged "grid" too, without a gridScript.</summary>
+    public List<gridScript> fieldTiles()
+    {
+        List<gridScript> tiles = new List<gridScript>();
+        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid"))
+        {
+            gridScript grid = tile.GetComponent<gridScript>();
+            if (grid != null) tiles.Add(grid);
+        }
+        return tiles;
     }
     #endregion
 
@@ -365,20 +385,41 @@ public class gameVALUES : MonoBehaviour
     {
         for (int i = 0; i < selection.Length; i++)
             if (selection[i] == name) selection[i] = null;
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid"))
+        foreach (gridScript grid in fieldTiles())
         {
-            gridScript grid = tile.GetComponent<gridScript>();
-            if (grid != null && grid.troopHold != null && grid.troopHold.GetComponent<troopBehavior>().troopName == name)
-                Destroy(grid.troopHold);
+            if (grid.troopHold != null && grid.troopHold.GetComponent<troopBehavior>().troopName == name) Destroy(grid.troopHold);
         }
     }
 
-    public string troopType(string name) => troopTypes[indexOfTroop(name)];
-    public int checkEggs(string name) => troopCosts[indexOfTroop(name)];
-    public string returnTroopName(string name) => troopNames[indexOfTroop(name)];
-    public string returnDescription(string name) => troopDescriptions[indexOfTroop(name)];
-    public int returnTroopUpgrade(string name) => troopUpgrade[indexOfTroop(name)];
-    public int CalculateUpgradeCost(int upgradeLevel) => upgradeCost * (upgradeLevel + 1);
+    public string troopType(string name)
+    {
+        return troopTypes[indexOfTroop(name)];
+    }
+
+    public int checkEggs(string name)
+    {
+        return troopCosts[indexOfTroop(name)];
+    }
+
+    public string returnTroopName(string name)
+    {
+        return troopNames[indexOfTroop(name)];
+    }
+
+    public string returnDescription(string name)
+    {
+        return troopDescriptions[indexOfTroop(name)];
+    }
+
+    public int returnTroopUpgrade(string name)
+    {
+        return troopUpgrade[indexOfTroop(name)];
+    }
+
+    public int CalculateUpgradeCost(int upgradeLevel)
+    {
+        return upgradeCost * (upgradeLevel + 1);
+    }
 
     public float returnTroopCD(string name)
     {
@@ -391,7 +432,8 @@ public class gameVALUES : MonoBehaviour
     public Sprite returnSpriteOfTroop(string name)
     {
         int i = indexOfTroop(name);
-        return i < troopSprites.Length ? troopSprites[i] : null;
+        if (i < troopSprites.Length) return troopSprites[i];
+        return null;
     }
 
     /// <summary>The Shellmanac's button: buys the selected troop's next upgrade with chickoins.</summary>
@@ -401,11 +443,13 @@ public class gameVALUES : MonoBehaviour
         if (chickoins < cost) return;
         chickoins -= cost;
         troopUpgrade[indexOfTroop(selectedTroop)]++;
-        soundManager.Play("buttonPress");
         SaveData(currentSaveSlot);
     }
 
-    int indexOfTroop(string name) => Mathf.Max(System.Array.IndexOf(troopList, name), 0);
+    int indexOfTroop(string name)
+    {
+        return Mathf.Max(System.Array.IndexOf(troopList, name), 0);
+    }
 
     static string[] append(string[] list, string name)
     {
@@ -453,14 +497,12 @@ public class gameVALUES : MonoBehaviour
         quota = Mathf.Max(quota - eggs, 0);
         eggs = 0;
         quotaPercent = (maxQuota - quota) * 100f / maxQuota;
-        soundManager.Play("deposit");
         if (quota == 0) currentStateOfPlay = "greed";
     }
 
     public void toggleShellterLight()
     {
         shellterLight = !shellterLight;
-        soundManager.Play("switch");
     }
 
     public void shellterFizzle()
@@ -478,7 +520,9 @@ public class gameVALUES : MonoBehaviour
         if (thirstCtr >= thirstTime) { thirstCtr = 0f; coopThirst = Mathf.Max(coopThirst - 1, 0); }
 
         int poops = GameObject.FindGameObjectsWithTag("poop").Length;
-        eggPS = eggRate * coopHunger / 100f * coopThirst / 100f * (shellterLight ? 1f : 0.5f) * Mathf.Max(1f - poopPenalty * poops, 0.25f);
+        float light = 1f;
+        if (!shellterLight) light = 0.5f;
+        eggPS = eggRate * coopHunger / 100f * coopThirst / 100f * light * Mathf.Max(1f - poopPenalty * poops, 0.25f);
         layCtr += eggPS * Time.fixedDeltaTime;
         if (layCtr >= 1f) { layCtr -= 1f; eggReserve++; }
 
@@ -498,13 +542,13 @@ public class gameVALUES : MonoBehaviour
         if (hazardCtr < hazardTime) return;
         hazardCtr = 0f;
         List<gridScript> tiles = new List<gridScript>();
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid"))
+        foreach (gridScript grid in fieldTiles())
         {
-            gridScript grid = tile.GetComponent<gridScript>();
-            if (grid != null && grid.gridState == "normal") tiles.Add(grid);
+            if (grid.gridState == "normal") tiles.Add(grid);
         }
         if (tiles.Count == 0) return;
-        string hazard = level == 4 && Random.Range(0, 2) == 0 ? "electrified" : "infested";
+        string hazard = "infested";
+        if (level == 4 && Random.Range(0, 2) == 0) hazard = "electrified";
         tiles[Random.Range(0, tiles.Count)].setState(hazard);
     }
     #endregion
@@ -529,7 +573,9 @@ public class gameVALUES : MonoBehaviour
     public void devMenuCount(int slotID)
     {
         // Slots pressed in the set order open the console; a wrong press starts the count over.
-        devCount = slotID == devSequence[devCount] ? devCount + 1 : (slotID == devSequence[0] ? 1 : 0);
+        if (slotID == devSequence[devCount]) devCount++;
+        else if (slotID == devSequence[0]) devCount = 1;
+        else devCount = 0;
         if (devCount < devSequence.Length) return;
         devCount = 0;
         devMode = true;

@@ -58,7 +58,6 @@ public class troopBehavior : MonoBehaviour
                     if (target != null) {
                         actionCtr = 0f;
                         target.Hurt(25f + upgrade * 10f);
-                        gameValues.soundManager.Play("peck");
                     }
                 }
                 break;
@@ -66,7 +65,6 @@ public class troopBehavior : MonoBehaviour
                 if (actionCtr >= 5f) {
                     actionCtr = 0f;
                     gameValues.eggs += 1 + upgrade;
-                    gameValues.soundManager.Play("lay");
                 }
                 break;
         }
@@ -99,7 +97,6 @@ public class troopBehavior : MonoBehaviour
         health -= damage;
         if (health <= 0f) {
             dead = true;
-            gameValues.soundManager.Play("troopDie");
             Destroy(gameObject);
         }
     }
@@ -108,13 +105,6 @@ public class troopBehavior : MonoBehaviour
     {
         transform.position = position;
         activated = true;
-        foreach (GameObject tile in GameObject.FindGameObjectsWithTag("grid")) {
-            gridScript grid = tile.GetComponent<gridScript>();
-            if (grid != null && grid.troopPlacement == position) {
-                troopID = grid.gridID;
-                break;
-            }
-        }
     }
 
     public void addEnergy(float amount) //Feeds the troop, up to 100

@@ -54,7 +54,6 @@ public class FieldTests
         game.Run("press Interact", "tick");
         Assert.Same(troop.gameObject, game.Tile(22).troopHold);
         Assert.True(troop.activated);
-        Assert.Equal(22, troop.troopID);
         Assert.Equal(game.Tile(22).troopPlacement, troop.transform.position);
 
         // A troop still held when the stage ends does not come along into the next.

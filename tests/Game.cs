@@ -56,7 +56,7 @@ public class Game
         Walk("1 0", column + 1);
     }
 
-    public gridScript Tile(int gridID) => Tagged("grid").Select(t => t.GetComponent<gridScript>()).First(t => t != null && t.gridID == gridID);
+    public gridScript Tile(int gridID) => values.fieldTiles().First(t => t.gridID == gridID);
 
     /// <summary>From the title into slot 1, on to its stage's dialogue.</summary>
     public void LoadSlot() => Run("tick", "click mainCenter ChangeMenu slotSelect", "tick", "click 1 LoadSave", "tick");

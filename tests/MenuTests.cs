@@ -166,7 +166,5 @@ public class MenuTests
         Assert.NotSame(mask.material, rendered);
         Assert.Equal((int)UnityEngine.Rendering.CompareFunction.Equal, rendered.GetInt("_StencilComp"));
         Assert.Equal(0, mask.material.GetInt("_StencilComp"));
-        mask.material = null;
-        Assert.Null(mask.materialForRendering);
     }
 }

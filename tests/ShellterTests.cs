@@ -33,14 +33,16 @@ public class ShellterTests
         Assert.InRange(game.values.coopThirst, 99, 100);
         Assert.True(game.values.eggPS > rate);
 
-        // The deposit sells every egg in hand, a chickoin each, against the quota.
+        // The deposit sells every egg in hand, a chickoin each, against the quota: the 18 eggs
+        // of this seed meet the 15 asked, and the shellwalkers turn greedy.
         game.Walk("0 -1", 1);
         game.Run("press Interact", "tick 15");
+        Assert.Equal(8, reserve);
         Assert.Equal(0, game.values.eggs);
-        Assert.Equal(10 + reserve, game.values.chickoins);
-        Assert.Equal(System.Math.Max(15 - 10 - reserve, 0), game.values.quota);
-        Assert.Equal(game.values.quota == 0 ? "greed" : "normal", game.values.currentStateOfPlay);
-        Assert.Equal($"{15 - game.values.quota} / 15", game.Text("quota"));
+        Assert.Equal(18, game.values.chickoins);
+        Assert.Equal(0, game.values.quota);
+        Assert.Equal("greed", game.values.currentStateOfPlay);
+        Assert.Equal("15 / 15", game.Text("quota"));
     }
 
     [Fact]

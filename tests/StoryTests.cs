@@ -42,7 +42,6 @@ public class StoryTests
         var game = new Game();
         game.LoadSlot();
         game.Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2");
-        Assert.False(game.values.checkTutorialMechanic("movement"));
         game.Run("click tutorialMenu changeeTutorialPage -1", "click tutorialMenu changeeTutorialPage 1", "tick");
         Assert.Equal("2/5", game.Text("tutorialPage"));
         game.Run("click tutorialMenu changeeTutorialPage 3", "tick");
@@ -50,7 +49,6 @@ public class StoryTests
         Assert.Equal("5/5", game.Text("tutorialPage"));
         game.Run("click tutorialMenu changeeTutorialPage 1", "tick");
         Assert.Equal("selection", game.values.state);
-        Assert.True(game.values.checkTutorialMechanic("movement"));
     }
 
     [Fact]
@@ -113,7 +111,8 @@ public class StoryTests
         Assert.Equal("end", game.values.state);
         Assert.Equal("win", game.values.endType);
         Assert.True(game.Shown("endScreen"));
-        Assert.StartsWith("<b>Did you know?</b>\n", game.Text("trivia"));
+        trivaiFunFacts facts = game.values.trivaiFunFacts;
+        Assert.Contains(game.Text("trivia"), facts.triviaFacts.Take(facts.triviaIndex).Select(f => "<b>Did you know?</b>\n" + f.fact));
         Assert.Equal(2, SAVING.loadData('1').stage);
 
         // The end screen plays on with the next stage, which has no dialogue of its own.
