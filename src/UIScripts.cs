@@ -470,8 +470,8 @@ void Start()
             {
                 case "endless":
                     // Endless mode shows a minutes:seconds clock; totaltime % 60 gives the seconds
-                    // part, e.g. 125 gives "05".
-                    levelText.text = gameVALUES.minuteTime.ToString("0") + ":" + (gameVALUES.totaltime % 60).ToString("00");
+                    // part, cut to whole seconds, e.g. 125.8 gives "05".
+                    levelText.text = gameVALUES.minuteTime.ToString("0") + ":" + ((int)(gameVALUES.totaltime % 60)).ToString("00");
                         break;
                 default:
                     levelText.text = gameVALUES.level.ToString() + " - " + gameVALUES.stage.ToString();

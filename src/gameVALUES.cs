@@ -196,6 +196,12 @@ public class gameVALUES : MonoBehaviour
             dialogue.StartDialogue();
             return;
         }
+        // A cutscene leaves finishedDialogue false: the stage's own lines follow it.
+        if (!dialogue.finishedDialogue)
+        {
+            setDialogue(true);
+            return;
+        }
         if (level == 1 && stage == 1)
         {
             setState("tutorial");

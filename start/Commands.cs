@@ -12,7 +12,7 @@ using UnityStub;
 
 public static class Commands
 {
-    public const string Help = "commands: tick [N] | press ACTION | hold ACTION X [Y] | click OBJECT METHOD [ARG] | show";
+    public const string Help = "commands: tick [N] | press ACTION | hold ACTION X [Y] | click OBJECT METHOD [ARG] | type OBJECT TEXT | show";
 
     public static void Run(string line, TextWriter output)
     {
@@ -42,6 +42,9 @@ public static class Commands
             case "click":
                 output.WriteLine(Click(words[1], words[2], words.Length > 3 ? words[3] : null));
                 break;
+            case "type":
+                output.WriteLine(Type(words[1], string.Join(" ", words.Skip(2))));
+                break;
             case "show":
                 Show(output);
                 break;
@@ -56,7 +59,7 @@ public static class Commands
     /// <summary>What a UI button does: calls the method on the named active object's component that has it.</summary>
     static string Click(string objectName, string method, string arg)
     {
-        GameObject target = Engine.Live().FirstOrDefault(g => g.name == objectName && g.activeInHierarchy);
+        GameObject target = Active(objectName);
         if (target == null) return "no active object " + objectName;
         foreach (Component c in target.GetComponents<Component>())
         {
@@ -79,6 +82,17 @@ public static class Commands
         return objectName + " has no " + method;
     }
 
+    static GameObject Active(string objectName) => Engine.Live().FirstOrDefault(g => g.name == objectName && g.activeInHierarchy);
+
+    /// <summary>What a player types into a field: the named active object's text.</summary>
+    static string Type(string objectName, string line)
+    {
+        TextMeshProUGUI text = Active(objectName)?.GetComponent<TextMeshProUGUI>();
+        if (text == null) return "no active object " + objectName + " with a text";
+        text.text = line;
+        return "typed into " + objectName;
+    }
+
     static void Show(TextWriter output)
     {
         gameVALUES game = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
@@ -87,5 +101,15 @@ public static class Commands
         foreach (GameObject g in Engine.Live().Where(g => g.activeInHierarchy))
             foreach (TextMeshProUGUI text in g.GetComponents<TextMeshProUGUI>().Where(t => t.text != ""))
                 output.WriteLine($"  {g.name}: {text.text.Replace("\n", " / ")}");
+        // What the camera would show, in place of rendering: the player, a troop by its name, an
+        // egg by its type, shellwalkers and poop, and the tiles that are not normal.
+        foreach (string tag in new[] { "Player", "troop", "enemy", "egg", "poop" })
+            foreach (GameObject g in GameObject.FindGameObjectsWithTag(tag))
+            {
+                string name = g.GetComponent<troopBehavior>()?.troopName ?? g.GetComponent<eggBehavior>()?.type;
+                output.WriteLine($"  {tag.ToLower()}{(name == null ? "" : " " + name)} at {g.transform.position}");
+            }
+        foreach (gridScript tile in game.fieldTiles().Where(t => t.gridState != "normal"))
+            output.WriteLine($"  tile {tile.gridID} {tile.gridState} at {tile.transform.position}");
     }
 }

@@ -8,6 +8,8 @@ public class ConsoleTests
     {
         var game = new Game();
         game.PlayFirstStage();
+        // The console's field is typed into only while the console is open.
+        Assert.Contains("no active object devCommand", game.Run("type devCommand eggs 5"));
         foreach (int slot in new[] { 1, 5, 1, 2, 5, 3 }) game.Run("click toolSlot" + slot + " SlotPressed");
         game.Run("tick 15");
         Assert.False(game.Shown("devMenu"));

@@ -74,12 +74,12 @@ public class FieldTests
         Assert.Equal(10, game.values.eggs);
 
         // Energy runs out after 50 seconds, and the layer lays no more until it is fed.
-        Hold(game, 2500);
+        game.Hold(2500);
         int eggs = game.values.eggs;
-        Hold(game, 500);
+        game.Hold(500);
         Assert.Equal(eggs, game.values.eggs);
         game.Run("click toolSlot2 SlotPressed", "tick", "press Interact");
-        Hold(game, 500);
+        game.Hold(500);
         Assert.Equal(eggs + 2, game.values.eggs);
     }
 
@@ -90,10 +90,12 @@ public class FieldTests
         game.PlayFirstStage();
         game.OpenConsole();
         game.Console("spawn basic");
-        int row = game.Tagged("enemy")[0].GetComponent<enemyScript>().gridRow;
+        // The screen shows the shellwalker's row: rows lie along x, two units apart from -4.
+        int row = (int)(game.Seen("enemy").Single().x + 4) / 2;
         game.ToField();
         game.WalkToTile(row * 10 + 1);
         game.PlaceFirstTroop();
+        Assert.Equal(game.Tile(row * 10 + 1).troopPlacement, game.Seen("troop rooster").Single());
         // Four pecks of 25, a second apart, crack a shellwalker of 100 far up the row.
         game.Run("tick 150");
         Assert.NotEmpty(game.Tagged("enemy"));
@@ -189,6 +191,7 @@ public class FieldTests
         game.Run("tick");
         gridScript infested = Enumerable.Range(0, 50).Select(game.Tile).Single(t => t.gridState != "normal");
         Assert.Equal("infested", infested.gridState);
+        Assert.Contains($"tile {infested.gridID} infested at", game.Screen());
 
         // A troop on an infested tile loses 5 health a second: a rooster lasts 20 seconds.
         game.ToField();
@@ -228,16 +231,6 @@ public class FieldTests
         electrified.setState("electrified");
         game.Run("tick 250");
         Assert.True(electrified.troopHold != null);
-    }
-
-    /// <summary>Plays on while something cracks every shellwalker that comes.</summary>
-    static void Hold(Game game, int ticks)
-    {
-        for (int i = 0; i < ticks; i += 250)
-        {
-            game.Run("tick 250");
-            foreach (GameObject enemy in game.Tagged("enemy")) enemy.GetComponent<enemyScript>().Hurt(1000);
-        }
     }
 
     static playerMovement FindPlayer() => GameObject.FindGameObjectWithTag("Player").GetComponent<playerMovement>();

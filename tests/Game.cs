@@ -32,6 +32,11 @@ public class Game
 
     public string Screen() => Run("show");
 
+    /// <summary>Where the screen shows the things whose line starts with what ("enemy", "egg", "troop rooster").</summary>
+    public Vector3[] Seen(string what) => Screen().Split('\n').Where(l => l.StartsWith("  " + what) && l.Contains(" at ("))
+        .Select(l => l.Substring(l.IndexOf(" at (") + 5).TrimEnd(')', '\r').Split(", ").Select(float.Parse).ToArray())
+        .Select(p => new Vector3(p[0], p[1], p[2])).ToArray();
+
     public static GameObject Find(string name) => Engine.Live().First(g => g.name == name);
 
     public string Text(string name) => Find(name).GetComponent<TMPro.TextMeshProUGUI>().text;
@@ -65,7 +70,7 @@ public class Game
     public void PlayFirstStage()
     {
         LoadSlot();
-        Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2",
+        Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick", "click Dialogue SkipDialogue", "tick 2",
             "click tutorialMenu SkipTutorial", "tick 2", "click selectionSlot1 SlotPressed", "click mainCenter setState game", "tick");
     }
 
@@ -80,7 +85,8 @@ public class Game
         troops.CopyTo(values.selection, 0);
     }
 
-    public void Console(string command) => Run("click UI triggerCommand " + command, "tick");
+    /// <summary>Types a command into the open console and enters it.</summary>
+    public void Console(string command) => Run("type devCommand " + command, "click UI triggerCommandNormal", "tick");
 
     public void OpenConsole()
     {
@@ -90,4 +96,14 @@ public class Game
     }
 
     public GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+
+    /// <summary>Plays on while something cracks every shellwalker that comes.</summary>
+    public void Hold(int ticks)
+    {
+        for (int i = 0; i < ticks; i += 250)
+        {
+            Run("tick 250");
+            foreach (GameObject enemy in Tagged("enemy")) enemy.GetComponent<enemyScript>().Hurt(1000);
+        }
+    }
 }

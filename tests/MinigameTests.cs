@@ -13,18 +13,24 @@ public class MinigameTests
         game.Run("click mainCenter ChangeMenu miniGameMenu", "tick", "click endless selectMiniGame", "tick");
         Assert.Equal("selection", game.values.state);
         Assert.Equal(15, game.values.quota);
-        game.Run("click mainCenter setState game", "tick 1751");
-        Assert.Equal("0:35", game.Text("level"));
+        // The clock shows whole seconds: 59.6 s is still 0:59, 60.1 s is 1:00.
+        game.Run("click mainCenter setState game");
+        game.Hold(2750);
+        game.Run("tick 231");
+        Assert.Equal("0:59", game.Text("level"));
+        game.Run("tick 25");
+        Assert.Equal("1:00", game.Text("level"));
 
-        // Undefended, the first shellwalkers get through in under a minute.
-        game.Run("tick 1500");
+        // Undefended from then on, the shellwalkers get through within the next minute.
+        game.Run("tick 3000");
         Assert.Equal("lose", game.values.endType);
         float best = game.values.highestTime;
-        Assert.InRange(best, 40f, 60f);
+        Assert.InRange(best, 60f, 120f);
         Assert.Equal(game.values.highestTime, SAVING.loadData('1').highestTime);
 
         // A shorter run keeps the best time.
         game.Run("click UI endButton", "tick", "click mainCenter setState game", "tick 50");
+        game.OpenConsole();
         game.Console("spawn superTest");
         game.Run("tick 300");
         Assert.Equal("end", game.values.state);
@@ -41,11 +47,11 @@ public class MinigameTests
         Assert.True(Game.Find("miniGameCamera").activeInHierarchy);
         Transform player = GameObject.FindGameObjectWithTag("Player").transform;
 
-        // Standing under the lowest egg catches it.
+        // Standing under the lowest egg on the screen catches it.
         for (int i = 0; i < 500 && game.values.score < 3; i++)
         {
-            GameObject lowest = game.Tagged("egg").OrderBy(e => e.transform.position.y).FirstOrDefault();
-            float dz = lowest == null ? 0 : lowest.transform.position.z - player.position.z;
+            Vector3[] eggs = game.Seen("egg").OrderBy(e => e.y).ToArray();
+            float dz = eggs.Length == 0 ? 0 : eggs[0].z - player.position.z;
             game.Run(Mathf.Abs(dz) < 0.2f ? "hold Move 0 0" : dz > 0 ? "hold Move 1 0" : "hold Move -1 0", "tick");
         }
         Assert.Equal(3, game.values.score);

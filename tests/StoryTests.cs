@@ -29,7 +29,10 @@ public class StoryTests
         Assert.Equal("<b>SHELDON</b>\nW", game.Text("dialogueText"));
         Assert.True(game.Shown("portrait"));
 
-        // Skipping ends the dialogue; the first stage goes on to its tutorial.
+        // Paged to its end, the intro gives way to the stage's own lines; skipping those, the
+        // first stage goes on to its tutorial.
+        PageTo(game, "<b>EGGSY</b>\nHide in here, we should be safe here!");
+        Assert.Equal("dialogue", game.values.state);
         game.Run("click Dialogue SkipDialogue", "tick 2");
         Assert.Equal("tutorial", game.values.state);
         Assert.False(game.Shown("dialogueMenu"));
@@ -42,7 +45,11 @@ public class StoryTests
         var game = new Game();
         game.LoadSlot();
         game.Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2");
-        game.Run("click tutorialMenu changeeTutorialPage -1", "click tutorialMenu changeeTutorialPage 1", "tick");
+        // The skip ends the intro and the stage's own lines follow; paged to their end, the tutorial.
+        Assert.StartsWith("<b>EGGSY</b>\nH", game.Text("dialogueText"));
+        PageTo(game, null);
+        Assert.Equal("tutorial", game.values.state);
+        game.Run("tick 2", "click tutorialMenu changeeTutorialPage -1", "click tutorialMenu changeeTutorialPage 1", "tick");
         Assert.Equal("2/5", game.Text("tutorialPage"));
         game.Run("click tutorialMenu changeeTutorialPage 3", "tick");
         Assert.Equal("tutorial", game.values.state);
@@ -56,7 +63,7 @@ public class StoryTests
     {
         var game = new Game();
         game.LoadSlot();
-        game.Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick 2",
+        game.Run("click mainCenter playMainGame normal", "tick", "click Dialogue SkipDialogue", "tick", "click Dialogue SkipDialogue", "tick 2",
             "click tutorialMenu changeeTutorialPage 2", "click tutorialMenu SkipTutorial", "tick");
         Assert.Equal("selection", game.values.state);
         Assert.Equal(0, Game.Find("tutorialMenu").GetComponent<tutorialScript>().tutorialPage);
@@ -145,6 +152,9 @@ public class StoryTests
         game.Run("click UI endButton", "tick");
         Assert.False(game.Shown("unlockMenu"));
         Assert.Equal("dialogue", game.values.state);
+        // A stage without a cutscene goes from its dialogue to the selection.
+        game.Run("click Dialogue SkipDialogue", "tick");
+        Assert.Equal("selection", game.values.state);
     }
 
     [Fact]
@@ -167,5 +177,11 @@ public class StoryTests
         Assert.Equal(1, game.values.stage);
         Assert.Equal("dialogue", game.values.state);
         Assert.Empty(game.Tagged("enemy"));
+    }
+
+    /// <summary>Pages with Attack, a press completing or advancing a line, until the line shows in full or the dialogue ends.</summary>
+    static void PageTo(Game game, string line)
+    {
+        for (int i = 0; i < 200 && game.values.state == "dialogue" && game.Text("dialogueText") != line; i++) game.Run("press Attack");
     }
 }
