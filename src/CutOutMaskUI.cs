@@ -2,11 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Image whose custom material draws only where the stencil test is Equal, so it shows inside the
-/// stencil area.
+/// Image whose custom material draws only where the stencil test is NotEqual, so it shows outside the
+/// stencil area and the mask cuts a hole in it.
 /// </summary>
 public class CutOutMaskUI : Image
 {
+    private Material cutOutMaterial;
+
     public override Material materialForRendering
     {
         get
@@ -17,11 +19,14 @@ public class CutOutMaskUI : Image
             }
             else
             {
-                // A fresh copy is built on every access so the shared material keeps its own
-                // stencil setting.
-                Material material = new Material(this.material);
-                material.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.Equal);
-                return material;
+                // One copy is built on first access and kept, so the shared material keeps its
+                // own stencil setting.
+                if (cutOutMaterial == null)
+                {
+                    cutOutMaterial = new Material(this.material);
+                    cutOutMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+                }
+                return cutOutMaterial;
             }
 
         }

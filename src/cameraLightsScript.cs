@@ -18,6 +18,7 @@ public class cameraLightsScript : MonoBehaviour
     private float fieldCtr;
     private float shellterCtr;
     public string actingCamera;
+    private bool loseEntered;
 
     void Start()
     {
@@ -45,8 +46,14 @@ public class cameraLightsScript : MonoBehaviour
             // mainCameraAnimator is only assigned by setCamera, so checkArea must have run before
             // actingCamera leaves "none".
             AnimatorStateInfo state = mainCameraAnimator.GetCurrentAnimatorStateInfo(0);
-            // The lose animation is treated as finished once the animator leaves the "lose" state.
-            if(actingCamera == "lose" && !state.IsName("lose"))
+            // The lose trigger only takes effect on the animator's next update, so the lose
+            // animation is treated as finished once the animator has entered the "lose" state and
+            // left it again.
+            if (state.IsName("lose"))
+            {
+                loseEntered = true;
+            }
+            if(actingCamera == "lose" && loseEntered && !state.IsName("lose"))
             {
                 actingCamera = "none";
             }
@@ -66,6 +73,7 @@ public class cameraLightsScript : MonoBehaviour
         actingCamera = type;
         if(type == "lose")
         {
+            loseEntered = false;
             gameVALUES.area = "field";
             checkArea();
             mainCameraAnimator.SetTrigger("lose");

@@ -128,6 +128,11 @@ public class slotScript : MonoBehaviour
         {
             slotColor = new Color((float)64/(float)255, (float)64/(float)255, (float)64/(float)255);
         }
+        if (slotType == "tool")
+        {
+            // a tool slot keeps the item colour CheckType gave it.
+            slotColor = myImage.color;
+        }
         setMyLooks(slotColor, thisSprite);
 
         // check state of play. if in selection, automatically disable select.
@@ -373,6 +378,9 @@ public class slotScript : MonoBehaviour
                         break;
                     case "insecticide":
                         setMyColor(179, 212, 102);
+                        break;
+                    default:
+                        setMyColor(171, 134, 96);
                         break;
                 }
                 break;

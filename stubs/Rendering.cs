@@ -18,7 +18,7 @@ namespace UnityEngine
         public float speed = 1;
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         List<(string name, float length, string next)> states = new List<(string, float, string)>();
-        string current;
+        string current, trigger;
         float time;
 
         /// <summary>The first state added is the one the animator starts in whenever it is enabled.</summary>
@@ -27,7 +27,8 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             parameters[name] = true;
-            if (states.Exists(s => s.name == name)) Play(name);
+            // As in Unity, the state a trigger leads to is entered on the animator's next update.
+            if (states.Exists(s => s.name == name)) trigger = name;
         }
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
@@ -48,6 +49,7 @@ namespace UnityEngine
 
         void Update()
         {
+            if (trigger != null) { Play(trigger); parameters[trigger] = false; trigger = null; return; }
             var state = states.Find(s => s.name == current);
             if (state.name == null) return;
             time += Time.deltaTime * speed;

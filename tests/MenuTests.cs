@@ -158,13 +158,14 @@ public class MenuTests
     }
 
     [Fact]
-    public void MaskedImageDrawsThroughItsOwnCopyWithStencilEqual()
+    public void MaskedImageCutsItsHoleThroughOneKeptCopy()
     {
         new Game();
         CutOutMaskUI mask = Game.Find("spotLight").GetComponent<CutOutMaskUI>();
         Material rendered = mask.materialForRendering;
         Assert.NotSame(mask.material, rendered);
-        Assert.Equal((int)UnityEngine.Rendering.CompareFunction.Equal, rendered.GetInt("_StencilComp"));
+        Assert.Same(rendered, mask.materialForRendering);
+        Assert.Equal((int)UnityEngine.Rendering.CompareFunction.NotEqual, rendered.GetInt("_StencilComp"));
         Assert.Equal(0, mask.material.GetInt("_StencilComp"));
     }
 }

@@ -177,6 +177,11 @@ public class StoryTests
         Assert.Equal(1, game.values.stage);
         Assert.Equal("dialogue", game.values.state);
         Assert.Empty(game.Tagged("enemy"));
+
+        // A loss between steps waits for the animator to enter the lose state on its update.
+        game.values.endType = "lose";
+        game.Run("click mainCenter setState end", "tick");
+        Assert.Equal("lose", game.values.cameraLightsScript.actingCamera);
     }
 
     /// <summary>Pages with Attack, a press completing or advancing a line, until the line shows in full or the dialogue ends.</summary>
