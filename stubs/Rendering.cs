@@ -16,7 +16,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1;
-        Dictionary<string, object> parameters = new Dictionary<string, object>();
         List<(string name, float length, string next)> states = new List<(string, float, string)>();
         string current, trigger;
         float time;
@@ -24,15 +23,15 @@ namespace UnityEngine
         /// <summary>The first state added is the one the animator starts in whenever it is enabled.</summary>
         public void AddState(string name, float length, string next = null) => states.Add((name, length, next));
 
+        /// <summary>A trigger named as a state leads to it; other parameters steer no transition here.</summary>
         public void SetTrigger(string name)
         {
-            parameters[name] = true;
             // As in Unity, the state a trigger leads to is entered on the animator's next update.
             if (states.Exists(s => s.name == name)) trigger = name;
         }
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
+        public void SetBool(string name, bool value) { }
+        public void SetInteger(string name, int value) { }
+        public void SetFloat(string name, float value) { }
 
         public void Play(string name) { current = name; time = 0; }
 
@@ -49,14 +48,12 @@ namespace UnityEngine
 
         void Update()
         {
-            if (trigger != null) { Play(trigger); parameters[trigger] = false; trigger = null; return; }
+            if (trigger != null) { Play(trigger); trigger = null; return; }
             var state = states.Find(s => s.name == current);
             if (state.name == null) return;
             time += Time.deltaTime * speed;
             if (time >= state.length && state.next != null) Play(state.next);
         }
-
-        internal override void Cloned() => parameters = new Dictionary<string, object>(parameters);
     }
 
     public class Material : Object
