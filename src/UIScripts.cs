@@ -71,11 +71,11 @@ void Start()
         shellwalkerList = new string[3] {"shellwalker", "saltwalker", "hardwalker"};
         devPage = 0;
         shellmanacPage = 1;
-        playerMovement = FindAnyObjectByType<playerMovement>().GetComponent<playerMovement>();
+        playerMovement = FindAnyObjectByType<playerMovement>();
         gameVALUES = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
-        enemySpawner = FindAnyObjectByType<enemySpawner>().GetComponent<enemySpawner>();
+        enemySpawner = FindAnyObjectByType<enemySpawner>();
         tutorialScript = tutorialMenu.GetComponent<tutorialScript>();
-        dialogueScript = FindAnyObjectByType<Dialogue>().GetComponent<Dialogue>();
+        dialogueScript = FindAnyObjectByType<Dialogue>();
         factIndex = 0;
         selectedShellwalker = "shellwalker";
         ResetMenus();
@@ -489,7 +489,7 @@ void Start()
 
         // triviaMenu's active state was set earlier in the same FixedUpdate, so this follows the
         // win end screen.
-        if (triviaMenu.gameObject.activeInHierarchy)
+        if (triviaMenu.activeInHierarchy)
         {
             triviaText.text = "<b>Did you know?</b>" + "\n" +  gameVALUES.trivaiFunFacts.currentFact;
         }
@@ -527,7 +527,7 @@ void Start()
 
 
             // The cost shown is worked out from the selected troop's current upgrade level.
-            writeText("Upgrade Cost: " + gameVALUES.CalculateUpgradeCost((gameVALUES.returnTroopUpgrade(gameVALUES.selectedTroop))));
+            writeText("Upgrade Cost: " + gameVALUES.CalculateUpgradeCost(gameVALUES.returnTroopUpgrade(gameVALUES.selectedTroop)));
 
             switch (gameVALUES.troopType(gameVALUES.selectedTroop))
             {
@@ -592,7 +592,7 @@ void Start()
             case 0:
                 writeText("General");
                 writeText("Troop Index: " + gameVALUES.troopIndex.ToString());
-                writeText("Selected Troop: " + gameVALUES.selectedTroop.ToString());
+                writeText("Selected Troop: " + gameVALUES.selectedTroop);
                 // Shows how many ticks are left before the next spawn, e.g. interval 300 and
                 // counter 120 shows 180.
                 writeText("Enemy Counter: " + (enemySpawner.finalSpawnInterval - enemySpawner.ctr).ToString());

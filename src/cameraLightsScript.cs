@@ -95,7 +95,7 @@ public class cameraLightsScript : MonoBehaviour
             // The counter starts at 5 and drops by 2 per second, so a flash falls from intensity 5
             // to 1 in about 2 seconds before switching back to normal.
             lightEffectCtr -= Time.fixedDeltaTime * 2f;
-            lights2.intensity = lightEffectCtr * 1;
+            lights2.intensity = lightEffectCtr;
             if(lightEffectCtr <= 1)
             {
                 setLightEffect("normal");

@@ -81,7 +81,7 @@ public class enemySpawner : MonoBehaviour
         }
 
         // Integer Random.Range excludes 5, so rows are 0 to 4, matching the five grid columns.
-        gridRow = (int)Mathf.Round(Random.Range(0, 5));
+        gridRow = Random.Range(0, 5);
         transform.position = new Vector3(gridSpawn.startingPoint.x + gridRow * gridSpawn.scale, startpos.y, startpos.z);
         enemyScript enemyScriptWawa = Instantiate(enemyPrefab, transform.position, transform.rotation).GetComponent<enemyScript>();
         enemyScriptWawa.id = tempID;
@@ -94,7 +94,7 @@ public class enemySpawner : MonoBehaviour
         }
         else
         {
-            rand = (int)Mathf.Round(Random.Range(0, 100));
+            rand = Random.Range(0, 100);
             // Special enemies need level 2; with level 4 a third of them (rand divisible by 3) are
             // hardboiled.
             if (specialEnemyChance > rand && gameValues.level >= 2) {

@@ -39,7 +39,7 @@ public class playerMovement : MonoBehaviour
     {
         // Both lookups run once here. The input manager and the "mainCenter" tagged object must
         // already exist when the player starts.
-        inputManager = FindAnyObjectByType<inputManager>().GetComponent<inputManager>();
+        inputManager = FindAnyObjectByType<inputManager>();
         gameValues = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
         characterController = GetComponent<CharacterController>();
         skinnedMeshRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();

@@ -7,7 +7,7 @@ public class poopScript : MonoBehaviour
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()
     {
-        playerMovement = FindAnyObjectByType<playerMovement>().GetComponent<playerMovement>();
+        playerMovement = FindAnyObjectByType<playerMovement>();
     }
 
     // Update is called once per frame

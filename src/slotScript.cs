@@ -54,8 +54,8 @@ public class slotScript : MonoBehaviour
     void Start()
     {
         this.gameValues = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
-        this.uiScripts = FindAnyObjectByType<UIScripts>().GetComponent<UIScripts>();
-        playerScript = FindAnyObjectByType<playerMovement>().GetComponent<playerMovement>();
+        this.uiScripts = FindAnyObjectByType<UIScripts>();
+        playerScript = FindAnyObjectByType<playerMovement>();
         myImage = slot.GetComponent<Image>();
         labelText = label.GetComponent<TextMeshProUGUI>();
         slotNumberingText = slotNumbering.GetComponent<TextMeshProUGUI>();
@@ -123,10 +123,10 @@ public class slotScript : MonoBehaviour
         // step: check if we have 0 cd, and disable if we do.
         
         // then set color to slot, for now it will just be the color of the select thing.
-        Color slotColor = new Color((float)171/(float)255, (float)134/(float)255, (float)96/(float)255);
+        Color slotColor = new Color(171f/255f, 134f/255f, 96f/255f);
         if (hidden == true)
         {
-            slotColor = new Color((float)64/(float)255, (float)64/(float)255, (float)64/(float)255);
+            slotColor = new Color(64f/255f, 64f/255f, 64f/255f);
         }
         if (slotType == "tool")
         {

@@ -20,7 +20,7 @@ public class tutorialScript : MonoBehaviour
     void Start()
     {
         gameValues = GameObject.FindGameObjectWithTag("mainCenter").GetComponent<gameVALUES>();
-        uiScript = FindAnyObjectByType<UIScripts>().GetComponent<UIScripts>();
+        uiScript = FindAnyObjectByType<UIScripts>();
 
         ResetValues();
     }
