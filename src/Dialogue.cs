@@ -739,10 +739,9 @@ public class Dialogue : MonoBehaviour
     bool checkDialogue(int level, int stage, int cutsceneNum = 0)
     {
         //check if it part of a cutscene
-        bool isCutscene;
         // A cutsceneNum of 0 means the block is ordinary stage dialogue and can be picked every
         // time.
-        isCutscene = cutsceneNum != 0;
+        bool isCutscene = cutsceneNum != 0;
 
         //check all valid conditions
         if (level == gameValues.level && stage == gameValues.stage && !dialogueSelected && (!isCutscene || gameValues.cutsceneValue < cutsceneNum))

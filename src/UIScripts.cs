@@ -218,15 +218,14 @@ void Start()
     /// </summary>
     private bool checkToggled(GameObject obj, bool condition)
     {
-        GameObject newMenu = obj;
         if (condition == true)
         {
-            newMenu.SetActive(true);
+            obj.SetActive(true);
             return true;
         }
         else
         {
-            newMenu.SetActive(false);
+            obj.SetActive(false);
             return false;
         }
 
@@ -283,12 +282,8 @@ void Start()
 
         if (list.Length != 0)
         {
-            string word1;
-
-            string word2;
-
-            word1 = list[0];
-            word2 = null;
+            string word1 = list[0];
+            string word2 = null;
 
             if (list.Length > 1)
             {
@@ -452,8 +447,7 @@ void Start()
         coopHunger.text = "FULLNESS:\n" + gameVALUES.coopHunger.ToString() + "%";
         thirstText.text = "THIRST:\n" + gameVALUES.coopThirst.ToString() + "%";
         // quota 
-        float tmp = (gameVALUES.maxQuota - gameVALUES.quota);
-        quotaText.text = tmp.ToString() + " / " + gameVALUES.maxQuota.ToString();
+        quotaText.text = (gameVALUES.maxQuota - gameVALUES.quota).ToString() + " / " + gameVALUES.maxQuota.ToString();
         // eggs ps
         eggPSText.text = gameVALUES.eggPS.ToString("0.00") + " eggs/s";
 

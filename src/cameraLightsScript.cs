@@ -169,8 +169,7 @@ public class cameraLightsScript : MonoBehaviour
         shellterCtr += Time.fixedDeltaTime * 100f;
         GameObject shellterLight = lights[0];
         Light shellLight = shellterLight.GetComponent<Light>();
-        float tRotate = 0;
-        tRotate += shellterCtr;
+        float tRotate = shellterCtr;
         // The angle for this tick is taken before the wrap, so it can reach 360 before restarting
         // at 0.
         if (shellterCtr >= 360) { shellterCtr = 0; }
