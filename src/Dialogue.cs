@@ -182,22 +182,22 @@ public class Dialogue : MonoBehaviour
     void nextLetter()
     {
         //Get next character of level dialogue
-        char[] a = null;
+        char[] letters = null;
         // A line that was never filled in has a null line. In that case, and once every letter is
         // shown, the else branch sets the complete text.
         if(dialogueLines[index].line != null)
         {
-            a = dialogueLines[index].line.ToCharArray();
+            letters = dialogueLines[index].line.ToCharArray();
         }
 
         //Check the dialogue is not over
-        if (dialogueLines[index].line != null && letterIndex < a.Length)
+        if (dialogueLines[index].line != null && letterIndex < letters.Length)
         {
             //print the character
-            textUI.text += a[letterIndex];
+            textUI.text += letters[letterIndex];
 
             //play type sound
-            if (a[letterIndex] != ' ')
+            if (letters[letterIndex] != ' ')
                 gameValues.soundManager.Play("dialogue");
 
             //move to next letter
@@ -408,15 +408,15 @@ public class Dialogue : MonoBehaviour
         }
 
         //set effect gameobject for each effect that isnt nothing
-        GameObject effect2 = null;
+        GameObject effectObject = null;
         // The first effect whose name matches is turned on. An empty name or "blackScreen" simply
         // picks whatever entry has that name.
         for (int i = 0; i < effects.Length; i++)
         {
             if (effects[i].name == effectName)
             {
-                effect2 = effects[i].GameObject;
-                effect2.SetActive(true);
+                effectObject = effects[i].GameObject;
+                effectObject.SetActive(true);
                 break;
             }
         }
@@ -428,11 +428,11 @@ public class Dialogue : MonoBehaviour
             // introScenes[2].
             if (characterName == "intro")
             {
-                effect2.GetComponent<Image>().sprite = introScenes[effectModifier - 1];
+                effectObject.GetComponent<Image>().sprite = introScenes[effectModifier - 1];
             }
             else if (characterName == "outro")
             {
-                effect2.GetComponent<Image>().sprite = outroScenes[effectModifier - 1];
+                effectObject.GetComponent<Image>().sprite = outroScenes[effectModifier - 1];
             }
             
             //text formatting for cutscenes

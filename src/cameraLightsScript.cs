@@ -85,8 +85,8 @@ public class cameraLightsScript : MonoBehaviour
     {
         // lights[1] is the field light; its intensity is forced back to 1 every tick before any
         // flash is applied, so a flash never leaves it brighter.
-        Light lights2 = lights[1].GetComponent<Light>();
-        lights2.intensity = 1;
+        Light fieldLight = lights[1].GetComponent<Light>();
+        fieldLight.intensity = 1;
         // Endless mode returns here, so fieldCtr keeps accumulating and flashes never fade there.
         if(gameVALUES.gameMode == "endless") { return; }
         fieldCtr = 0;
@@ -95,14 +95,14 @@ public class cameraLightsScript : MonoBehaviour
             // The counter starts at 5 and drops by 2 per second, so a flash falls from intensity 5
             // to 1 in about 2 seconds before switching back to normal.
             lightEffectCtr -= Time.fixedDeltaTime * 2f;
-            lights2.intensity = lightEffectCtr;
+            fieldLight.intensity = lightEffectCtr;
             if(lightEffectCtr <= 1)
             {
                 setLightEffect("normal");
             }
         }
         else{
-            lights2.intensity = 1f;
+            fieldLight.intensity = 1f;
         }
     }
 

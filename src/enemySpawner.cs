@@ -83,9 +83,9 @@ public class enemySpawner : MonoBehaviour
         // Integer Random.Range excludes 5, so rows are 0 to 4, matching the five grid columns.
         gridRow = Random.Range(0, 5);
         transform.position = new Vector3(gridSpawn.startingPoint.x + gridRow * gridSpawn.scale, startpos.y, startpos.z);
-        enemyScript enemyScriptWawa = Instantiate(enemyPrefab, transform.position, transform.rotation).GetComponent<enemyScript>();
-        enemyScriptWawa.id = tempID;
-        enemyScriptWawa.gridRow = gridRow;
+        enemyScript newEnemy = Instantiate(enemyPrefab, transform.position, transform.rotation).GetComponent<enemyScript>();
+        newEnemy.id = tempID;
+        newEnemy.gridRow = gridRow;
         //if specific is "random", then enemySpawner determines which enemy type to use
         if (specificType != "random")
         {
@@ -106,7 +106,7 @@ public class enemySpawner : MonoBehaviour
                 }
             }
         }
-        enemyScriptWawa.SetType(enemyType);
+        newEnemy.SetType(enemyType);
     }
 
 

@@ -83,7 +83,7 @@ public class playerMovement : MonoBehaviour
         // Special tiles are handled here and return, so the held item's tile logic below never
         // runs on them.
         if (gridSelectId < 0 && gridSelectId > -99) {
-            useItemOnSpecialGreed(specialGrid);
+            useItemOnSpecialGrid(specialGrid);
             return;
         }
         string selectedItem = gameValues.selectedItem;
@@ -93,7 +93,7 @@ public class playerMovement : MonoBehaviour
             if (gridSelectId != -99 && troopHold == null && grid.troopHold != null) {
                 if (gameValues.sendItemCd(2f)) {
                     gameValues.soundManager.Play("wings");
-                    pickUPTROOP();
+                    pickUpTroop();
                 }
             } else {
                 myAnimator.SetTrigger("Gather");
@@ -201,7 +201,7 @@ public class playerMovement : MonoBehaviour
         }
     }
 
-    public void useItemOnSpecialGreed(specialGrid grid) {
+    public void useItemOnSpecialGrid(specialGrid grid) {
         // "nest", "feed" and "water" have IDs but no case here, so they fall through to useItem.
         switch (grid.type) {
             case "entrance":
@@ -324,7 +324,7 @@ public class playerMovement : MonoBehaviour
         // Held troops follow a point 2 units above the player.
         holdPos = transform.position + transform.up * 2;
     }
-    void pickUPTROOP() {
+    void pickUpTroop() {
         DetectGrid();
         if (grid.troopHold != null) {
             gameValues.soundManager.Play("wings");
