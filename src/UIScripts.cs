@@ -587,8 +587,8 @@ void Start()
                 writeText("General");
                 writeText("Troop Index: " + gameVALUES.troopIndex.ToString());
                 writeText("Selected Troop: " + gameVALUES.selectedTroop);
-                // Shows how many ticks are left before the next spawn, e.g. interval 300 and
-                // counter 120 shows 180.
+                // Shows how many seconds are left before the next spawn, e.g. interval 15 and
+                // counter 6 shows 9.
                 writeText("Enemy Counter: " + (enemySpawner.finalSpawnInterval - enemySpawner.ctr).ToString());
 
                 writeText("GridID:" + playerMovement.gridSelectId.ToString());
